@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CharacterInfo : MonoBehaviour
+{
+
+	public string displayName;
+	public int unlockDistance;
+
+}
