@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CarInput : MonoBehaviour
+{
+	private void Update()
+	{
+		GetComponent<CarMovement>().inputX = Input.GetAxis("Horizontal");
+	}
+}

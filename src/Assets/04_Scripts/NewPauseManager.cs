@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class NewPauseManager : MonoBehaviour
+{
+	public static NewPauseManager instance;
+
+	public bool pause;
+	private bool canPause;
+
+	private void Awake()
+	{
+		instance = this;
+		Time.timeScale = 1f;
+	}
+
+	public void EnablePause()
+	{
+		canPause = true;
+	}
+
+	public void DisablePause()
+	{
+		canPause = false;
+	}
+
+	// The pause button.
+	public void TogglePause()
+	{
+		if (!canPause)
+		{
+			return;
+		}
+		pause = !pause;
+		Time.timeScale = pause ? 0f : 1f;
+	}
+}

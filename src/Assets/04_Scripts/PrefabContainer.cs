@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PrefabContainer : MonoBehaviour
+{
+	public GameObject[] prefabs;
+}
