@@ -128,8 +128,10 @@ public class LivesOnDeath : MonoBehaviour {
 				Invoke("WatchCommercial", 1);
 			}
 		} else if (result == ShowResult.Skipped) {
+			commercial = false;
 			time = 0;
 		} else if (result == ShowResult.Failed) {
+			commercial = false;
 			time = 0;
 		}
 	}

@@ -129,20 +129,13 @@ namespace UnityEngine
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				for (int axis = 0; axis < 3; axis++)
 				{
-					var o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-					var v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-					var lo = axis == 0 ? b.min.x : axis == 1 ? b.min.y : b.min.z;
-					var hi = axis == 0 ? b.max.x : axis == 1 ? b.max.y : b.max.z;
-					if (Math.Abs(v) < 1e-6f)
+					if (Math.Abs(d[axis]) < 1e-6f)
 					{
-						if (o < lo || o > hi)
-						{
-							far = -1f;
-						}
+						far = origin[axis] < b.min[axis] || origin[axis] > b.max[axis] ? -1f : far;
 						continue;
 					}
-					var t1 = (lo - o) / v;
-					var t2 = (hi - o) / v;
+					var t1 = (b.min[axis] - origin[axis]) / d[axis];
+					var t2 = (b.max[axis] - origin[axis]) / d[axis];
 					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
