@@ -10,8 +10,9 @@ public class JobTests
 	public void EndlessRoadKeepsChunksEndToEndThroughBiomes()
 	{
 		Play.Load(1);
+		Engine.Frame();
 		var generator = Object.FindObjectOfType<Generator>();
-		var first = generator.transform.FindChild("COUNTRY 0(Clone)") ?? generator.transform.FindChild("COUNTRY 1(Clone)");
+		var first = Object.FindObjectOfType<Road>();
 		var biomes = new HashSet<string>();
 		for (int i = 0; i < 1500; i++)
 		{
@@ -29,6 +30,7 @@ public class JobTests
 			Assert.Equal(roads[i - 1].transform.position.z + 40f, roads[i].transform.position.z, 3);
 		}
 		Assert.True(first == null, "the start chunk is dropped behind the camera");
+		Assert.StartsWith("COUNTRY", first.name);
 		Assert.True(biomes.Count > 1);
 	}
 
@@ -36,10 +38,11 @@ public class JobTests
 	public void TrafficSpawnsCarsPoliceAndOncomingCars()
 	{
 		Play.Load(1);
-		PrefabPool.policeCarTimer = 100f;
 		Engine.Frames(50);
 		Assert.NotNull(Play.Other("CarPolice"));
+		Assert.True(AICarPolice.chasing);
 		Engine.Frames(550);
+		Assert.All(CarBucket.instance.allCars.FindAll(c => c.aICar), c => Assert.True(c.transform.position.z > Camera.main.transform.position.z - 51f));
 		var oncoming = CarBucket.instance.allCars.FindAll(c => c.transform.position.x < 0f && c.GetComponent<AICarBase>() != null);
 		Assert.NotEmpty(oncoming);
 		Assert.All(oncoming, c => Assert.Equal(180f, c.transform.eulerAngles.y, 1));
@@ -113,6 +116,7 @@ public class JobTests
 		Engine.Frames(30);
 		Assert.Equal(target, Play.Car);
 		Assert.Null(target.GetComponent<CarInput>());
+		Assert.Equal(1, Character.instance.GetComponent<ComboController>().combo);
 		Engine.Frames(30);
 		Assert.NotNull(target.GetComponent<CarInput>());
 		Assert.Null(target.GetComponent<AICarBase>());

@@ -24,6 +24,7 @@ public static class Play
 		ResetContainer.currentRoad = null;
 		PrefabPool.policeCarTimer = 0f;
 		typeof(CarSpawner).GetField("carSpawnMultiplier", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1f);
+		typeof(CarSpawner).GetField("policeCarTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		Time.timeScale = 1f;
 		Engine.adResult = null;
 		Engine.SetAxis("Horizontal", 0f);

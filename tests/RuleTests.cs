@@ -6,14 +6,14 @@ using Xunit;
 // The rules and branches that the jobs rest on.
 public class RuleTests
 {
-	private static Road RoadPrefab(string name, int startLanes, int endLanes)
+	private static Road RoadPrefab(string name, int leftLanes, int rightLanes)
 	{
 		var chunk = new GameObject(name);
 		var box = chunk.AddComponent<BoxCollider>();
 		box.size = new Vector3(16f, 1f, 40f);
 		var road = chunk.AddComponent<Road>();
-		road.startLeftLanes = road.startRightLanes = startLanes;
-		road.endLeftLanes = road.endRightLanes = endLanes;
+		road.startLeftLanes = road.endLeftLanes = leftLanes;
+		road.startRightLanes = road.endRightLanes = rightLanes;
 		return road;
 	}
 
@@ -64,7 +64,7 @@ public class RuleTests
 	{
 		Play.Load(0);
 		Engine.makingAssets = true;
-		var roads = new List<Road> { RoadPrefab("A", 2, 2), RoadPrefab("B", 2, 2), RoadPrefab("Wide", 3, 3) };
+		var roads = new List<Road> { RoadPrefab("A", 2, 2), RoadPrefab("B", 2, 2), RoadPrefab("Wide", 3, 2), RoadPrefab("Narrow", 2, 1) };
 		Engine.makingAssets = false;
 		roads[1].minDuplicateAmount = roads[1].maxDuplicateAmount = 2;
 		var generator = new GameObject("Generator", typeof(Generator), typeof(CitizenController)).GetComponent<Generator>();
@@ -73,7 +73,6 @@ public class RuleTests
 		Engine.Set(generator, "keepLoaded", 40);
 		var names = string.Concat(Chunks(generator, 50, 0f).ConvertAll(r => r.name[0]));
 		Assert.Equal(40, names.Length);
-		Assert.DoesNotContain("W", names);
 		Assert.Matches("^A(BBB|A)+B*$", names);
 	}
 
@@ -170,24 +169,20 @@ public class RuleTests
 		Play.Load(1);
 		Engine.Frames(20);
 		var player = Play.Car;
-		foreach (var car in CarBucket.instance.allCars)
+		var cars = CarBucket.instance.allCars.FindAll(c => c != player && c.transform.forward.z > 0f);
+		foreach (var car in cars)
 		{
-			car.transform.position += car == player ? Vector3.zero : Vector3.right * 100f;
+			car.transform.position = player.transform.position + Vector3.right * 100f;
 		}
-		var farther = Play.PutAhead(12f);
-		var target = Play.PutAhead(distance);
-		target.isDead = dead;
+		cars[0].transform.position = player.transform.position + Vector3.forward * distance;
+		cars[0].isDead = dead;
 		if (lands)
 		{
-			Character.instance.AutoJump();
-			Engine.Frames(40);
-			Assert.Equal(target, Play.Car);
-			return;
+			cars[1].transform.position = player.transform.position + Vector3.forward * 12f;
 		}
-		farther.transform.position += Vector3.right * 100f;
 		Character.instance.AutoJump();
 		Engine.Frames(40);
-		Assert.Equal(player, Play.Car);
+		Assert.Equal(lands ? cars[0] : player, Play.Car);
 		Assert.False(Character.instance.isDead);
 	}
 
