@@ -83,7 +83,7 @@ public static class Levels
 		Box(car, new Vector3(2f, 1.5f, 4f), new Vector3(0f, 0.75f, 0f));
 		Engine.Set(car.GetComponent<CarMovement>(), "bouncyMaterial", bouncy);
 		Engine.Set(car.GetComponent<CarCollisionSounds>(), "collisionSounds", clips);
-		car.GetComponent<CarHealth>().startCarHealth = 30f;
+		car.GetComponent<CarHealth>().startCarHealth = 15f;
 	}
 
 	private static GameObject Car(string name, string tag, Type ai)

@@ -135,6 +135,7 @@ public static class Program
 	{
 		var music = MusicPlayer.instance ? MusicPlayer.instance.volume : PlayerPrefs.GetFloat("MusicVolume", 0.5f);
 		var status = "level=" + Application.loadedLevelName + " cars=" + CarBucket.instance.allCars.Count
+			+ " police=" + CarBucket.instance.allCars.FindAll(c => c.tag == "CarPolice").Count
 			+ " master=" + AudioListener.volume.ToString("0.00") + " music=" + music.ToString("0.00")
 			+ " steering=" + PlayerPrefs.GetFloat("SteeringPower", 10f) + " gears=" + PlayerPrefs.GetInt("Gears", 0);
 		if (Application.loadedLevel != 1)
@@ -152,7 +153,7 @@ public static class Program
 		status += " distance=" + ScoreSystem.GetDistanceScore() + " biome=" + generator.currentBiome + " roads=" + roads;
 		if (car)
 		{
-			status += " car=" + car.name + " speed=" + car.velocity.ToString("0.0") + " x=" + car.transform.position.x.ToString("0.0")
+			status += " car=" + car.name + " mesh=" + car.carMesh.name + " speed=" + car.velocity.ToString("0.0") + " x=" + car.transform.position.x.ToString("0.0")
 				+ " steeringPower=" + car.steeringPower + " inCar=" + (car.GetComponent<CarInput>() != null);
 		}
 		status += " dead=" + player.isDead + " fov=" + Camera.main.fieldOfView.ToString("0.0") + " pause=" + NewPauseManager.instance.pause;

@@ -11,6 +11,7 @@ public class JobTests
 	{
 		Play.Load(1);
 		Engine.Frame();
+		Character.instance.currentCarHealth.carHealth = Mathf.Infinity;
 		var generator = Object.FindObjectOfType<Generator>();
 		var first = Object.FindObjectOfType<Road>();
 		var biomes = new HashSet<string>();
@@ -86,7 +87,7 @@ public class JobTests
 		Assert.True(Play.Car.velocity > 60f);
 		Engine.Frames(120);
 		Assert.Equal(60f, Camera.main.fieldOfView, 0);
-		Assert.Equal(30f, Character.instance.currentCarHealth.carHealth);
+		Assert.Equal(15f, Character.instance.currentCarHealth.carHealth);
 	}
 
 	[Fact]

@@ -150,7 +150,7 @@ public class RuleTests
 		Play.Car.ActivateNitro();
 		Engine.Frames(10);
 		Play.Car.rotating = false;
-		Assert.Equal(30f, Play.Car.GetComponent<CarHealth>().carHealth);
+		Assert.Equal(15f, Play.Car.GetComponent<CarHealth>().carHealth);
 		Engine.Frames(50);
 		Assert.True(float.IsInfinity(Play.Car.GetComponent<CarHealth>().carHealth));
 		Engine.Frames(100);

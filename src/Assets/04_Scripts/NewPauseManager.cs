@@ -10,6 +10,11 @@ public class NewPauseManager : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+	}
+
+	// The game's time goes on when the level is left.
+	private void OnDestroy()
+	{
 		Time.timeScale = 1f;
 	}
 
