@@ -7,7 +7,7 @@ using UnityEngine.UI;
 // components, with blank placeholder art, and the Game level's start button.
 public static class Levels
 {
-	public static readonly string[] characters = { "Hippie_Brown", "Granny_Gold" };
+	private static readonly string[] characters = { "Hippie_Brown", "Granny_Gold" };
 	public static readonly Dictionary<string, SetVolumeSlider> sliders = new Dictionary<string, SetVolumeSlider>();
 	private static PhysicMaterial bouncy;
 	private static AudioClip[] clips;
