@@ -14,6 +14,7 @@ public class JobTests
 		Character.instance.currentCarHealth.carHealth = Mathf.Infinity;
 		var generator = Object.FindObjectOfType<Generator>();
 		var first = Object.FindObjectOfType<Road>();
+		Assert.Equal(BiomeType.COUNTRY, first.type);
 		var biomes = new HashSet<string>();
 		for (int i = 0; i < 1500; i++)
 		{
@@ -31,7 +32,6 @@ public class JobTests
 			Assert.Equal(roads[i - 1].transform.position.z + 40f, roads[i].transform.position.z, 3);
 		}
 		Assert.True(first == null, "the start chunk is dropped behind the camera");
-		Assert.StartsWith("COUNTRY", first.name);
 		Assert.True(biomes.Count > 1);
 	}
 

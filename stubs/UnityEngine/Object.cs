@@ -44,16 +44,16 @@ namespace UnityEngine {
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
 			var clone = Instantiate(original);
-			var transform = clone is GameObject go ? go.transform : ((Component)(Object)clone).transform;
+			var transform = ((GameObject)(Object)clone).transform;
 			transform.position = position;
 			transform.rotation = rotation;
 			return clone;
 		}
 
-		// Clones the hierarchy with its components, copies their serialized fields (public or [SerializeField]),
+		// Clones a GameObject's hierarchy with its components, copies their serialized fields (public or [SerializeField]),
 		// points references inside the copy at the copy, names it "NAME(Clone)" and wakes it in the scene.
 		public static T Instantiate<T>(T original) where T : Object {
-			var source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			var source = (GameObject)(Object)original;
 			var map = new Dictionary<Object, Object>();
 			var root = CloneObject(source, map);
 			foreach (var pair in map) {
