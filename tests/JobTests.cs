@@ -88,6 +88,12 @@ public class JobTests
 		Engine.Frames(120);
 		Assert.Equal(60f, Camera.main.fieldOfView, 0);
 		Assert.Equal(15f, Character.instance.currentCarHealth.carHealth);
+		var left = Play.Car;
+		left.ActivateNitro();
+		Engine.Frames(5);
+		Play.PutAhead();
+		Character.instance.AutoJump();
+		Assert.Equal(15f, left.GetComponent<CarHealth>().carHealth);
 	}
 
 	[Fact]
@@ -187,6 +193,13 @@ public class JobTests
 		Application.LoadLevel(1);
 		Engine.Frame();
 		Assert.Equal(20f, Play.Car.steeringPower);
+		Engine.Frames(20);
+		Character.instance.transform.localPosition = new Vector3(0f, 10f, 0f);
+		var next = Play.PutAhead(6f);
+		Character.instance.AutoJump();
+		Engine.Frames(30);
+		Assert.Equal(next, Play.Car);
+		Assert.Equal(20f, next.steeringPower);
 	}
 
 	[Fact]

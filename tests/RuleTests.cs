@@ -160,11 +160,11 @@ public class RuleTests
 	}
 
 	[Theory]
-	[InlineData(-8f, false, false)]
-	[InlineData(8f, true, false)]
-	[InlineData(16f, false, false)]
-	[InlineData(8f, false, true)]
-	public void JumpTakesOnlyTheNearestLiveCarAheadInReach(float distance, bool dead, bool lands)
+	[InlineData(-8f, false, -1)]
+	[InlineData(8f, true, 1)]
+	[InlineData(16f, false, -1)]
+	[InlineData(8f, false, 0)]
+	public void JumpTakesOnlyTheNearestLiveCarAheadInReach(float distance, bool dead, int landsOn)
 	{
 		Play.Load(1);
 		Engine.Frames(20);
@@ -175,14 +175,17 @@ public class RuleTests
 			car.transform.position = player.transform.position + Vector3.right * 100f;
 		}
 		cars[0].transform.position = player.transform.position + Vector3.forward * distance;
-		cars[0].isDead = dead;
-		if (lands)
+		if (landsOn >= 0)
 		{
 			cars[1].transform.position = player.transform.position + Vector3.forward * 12f;
 		}
+		if (dead)
+		{
+			cars[0].Kill();
+		}
 		Character.instance.AutoJump();
 		Engine.Frames(40);
-		Assert.Equal(lands ? cars[0] : player, Play.Car);
+		Assert.Equal(landsOn < 0 ? player : cars[landsOn], Play.Car);
 		Assert.False(Character.instance.isDead);
 	}
 
@@ -212,18 +215,20 @@ public class RuleTests
 	}
 
 	[Theory]
-	[InlineData(ShowResult.Finished, true)]
-	[InlineData(ShowResult.Skipped, false)]
-	[InlineData(ShowResult.Failed, false)]
-	[InlineData(null, false)]
-	public void AdsContinueForFreeOnlyWhenEachIsFinished(ShowResult? result, bool continues)
+	[InlineData(ShowResult.Finished, ShowResult.Finished, true)]
+	[InlineData(ShowResult.Skipped, ShowResult.Skipped, false)]
+	[InlineData(ShowResult.Failed, ShowResult.Failed, false)]
+	[InlineData(null, null, false)]
+	[InlineData(ShowResult.Finished, null, false)]
+	public void AdsContinueForFreeOnlyWhenEachIsFinished(ShowResult? first, ShowResult? second, bool continues)
 	{
 		Play.Load(1);
 		ResetContainer.continueCount = 1;
 		var lives = Play.Die();
-		Engine.adResult = result;
+		Engine.adResult = first;
 		lives.WatchCommercial();
-		Engine.Frames(200);
+		Engine.adResult = second;
+		Engine.Frames(220);
 		Assert.Equal(continues, ResetContainer.hasReset);
 		Assert.Equal(continues ? 2 : 0, ResetContainer.continueCount);
 		Assert.Equal(0, PlayerPrefs.GetInt("Gears"));

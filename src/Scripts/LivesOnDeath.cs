@@ -116,6 +116,8 @@ public class LivesOnDeath : MonoBehaviour {
 			commercial = true;
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show("rewardedVideo", options);
+		} else {
+			commercial = false;
 		}
 	}
 

@@ -310,5 +310,11 @@ public class CarMovement : MonoBehaviour
             nos.SetActive(false);
         }
         StopAllCoroutines();
+        nitro = 0;
+        nitroTime = 0;
+        CarHealth health = GetComponent<CarHealth>();
+        if (health.carHealth == Mathf.Infinity) {
+            health.carHealth = health.startCarHealth;
+        }
     }
 }

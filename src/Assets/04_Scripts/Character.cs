@@ -237,7 +237,7 @@ public class Character : MonoBehaviour
 			var pos = transform.position;
 			if (Physics.Raycast(pos, Vector3.down * 3f, out hit))
 			{
-				if (hit.collider.tag == "Car" && hit.collider.gameObject != currentCar)
+				if (hit.collider.tag == "Car" && hit.collider.gameObject != currentCar && hit.collider.GetComponent<CarMovement>() != null)
 				{
 					jumping = false;
 					jumpTimer = 0f;
@@ -368,7 +368,7 @@ public class Character : MonoBehaviour
 
 		if (other.tag == "Car" || other.tag == "CarPolice")
 		{
-			if (other.gameObject.GetInstanceID() != currentCar.GetInstanceID())
+			if (other.gameObject.GetInstanceID() != currentCar.GetInstanceID() && other.GetComponent<CarMovement>() != null)
 			{
 				SFXPlayer.Play(impactRoof, 0.7f);
 				jumping = false;
@@ -448,7 +448,7 @@ public class Character : MonoBehaviour
 	{
 		AICarPolice.chasing = false;
 		animator.SetBool("Jump_b", false);
-		var steering = currentCarMovement.steeringPower;
+		var steering = PlayerPrefs.GetFloat("SteeringPower", 10f);
 
 		comboController.Jump(target);
 		cameraFollower.SwitchTarget(target.transform);
