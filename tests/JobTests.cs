@@ -194,6 +194,7 @@ public class JobTests
 		Engine.Frame();
 		Assert.Equal(20f, Play.Car.steeringPower);
 		Engine.Frames(20);
+		// From high up, so the jump comes down onto the roof and the downward ray finds the car.
 		Character.instance.transform.localPosition = new Vector3(0f, 10f, 0f);
 		var next = Play.PutAhead(6f);
 		Character.instance.AutoJump();
