@@ -15,7 +15,7 @@ public class LoadSelectedCar : MonoBehaviour {
 		GameObject newCar = null;
 		foreach (GameObject car in cars) {
 			if (car.name == ResetContainer.car && ResetContainer.hasReset) {
-				newCar = Instantiate(car) as GameObject;
+				newCar = Instantiate(car);
 				newCar.transform.parent = transform.parent;
 				newCar.transform.localPosition = new Vector3(0,0,0);
 				newCar.transform.localScale = new Vector3(1,1,-1);
@@ -23,7 +23,7 @@ public class LoadSelectedCar : MonoBehaviour {
 			}
 		}
 		if(!newCar) {
-			newCar = Instantiate (defaultCar) as GameObject;
+			newCar = Instantiate (defaultCar);
 			newCar.transform.parent = transform.parent;
 			newCar.transform.localPosition = new Vector3(0,0,0);
 			newCar.transform.localScale = new Vector3(1,1,-1);

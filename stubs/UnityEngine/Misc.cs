@@ -18,9 +18,6 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-
-		// Nothing is drawn here: the point in the camera's own space.
-		public Vector3 WorldToScreenPoint(Vector3 position) => Quaternion.Inverse(transform.rotation) * (position - transform.position);
 	}
 
 	public class Canvas : Behaviour {

@@ -160,13 +160,6 @@ public class Character : MonoBehaviour
 
         if (car != null) {
             AutoJumpButton.blinking = false;
-            Vector3 target = Vector3.zero;
-            target = car.transform.position - car.transform.forward;
-            float distance = Vector3.Distance(transform.position, target);
-            Vector3 sp = Camera.main.WorldToScreenPoint(target);
-
-
-
             LerpTo(car);
         }
     }
@@ -177,7 +170,6 @@ public class Character : MonoBehaviour
 		}
 
         var distance = jumpDistance;
-        var cars = new List<CarMovement>();
         CarMovement nearestCar = null;
         var shortestDistance = Mathf.Infinity;
 
@@ -483,7 +475,7 @@ public class Character : MonoBehaviour
 		target.transform.position = new Vector3(target.transform.position.x, 0f, target.transform.position.z);
 		transform.rotation = rot;
 		currentCar = target;
-		currentCarName = currentCar.name.Split(new char[] { '(' })[0];
+		currentCarName = currentCar.name.Split('(')[0];
 
 		currentCar.tag = "Car";
 
@@ -519,7 +511,7 @@ public class Character : MonoBehaviour
 		var pos = currentCar.transform.position;
 		pos.x -= 2f;
 
-		var prefab = (GameObject)Instantiate(prefabContainer.prefabs[randomIndex], pos, Quaternion.identity);
+		var prefab = Instantiate(prefabContainer.prefabs[randomIndex], pos, Quaternion.identity);
 		prefab.transform.parent = ResetObjectPositions.instance.transform;
 	}
 

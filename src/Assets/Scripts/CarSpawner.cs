@@ -96,14 +96,14 @@ public class CarSpawner : MonoBehaviour {
 
         bool shouldSpawnPolice = PrefabPool.policeCarTimer > policeCarTime;
         if (shouldSpawnPolice && Application.loadedLevelName != "MainMenu") {
-            o = Instantiate(PrefabPool.police[Random.Range(0, PrefabPool.police.Length)], position, rotation) as GameObject;
+            o = Instantiate(PrefabPool.police[Random.Range(0, PrefabPool.police.Length)], position, rotation);
             PrefabPool.policeCarTimer = 0;
             policeCarTime = Random.Range(4, 12);
         } else {
             if (carsToSpawn != null && carsToSpawn.Length > 0) {
-                o = Instantiate(carsToSpawn[Random.Range(0, carsToSpawn.Length)], position, rotation) as GameObject;
+                o = Instantiate(carsToSpawn[Random.Range(0, carsToSpawn.Length)], position, rotation);
             } else {
-                o = Instantiate(PrefabPool.cars[Random.Range(0, PrefabPool.cars.Length)], position, rotation) as GameObject;
+                o = Instantiate(PrefabPool.cars[Random.Range(0, PrefabPool.cars.Length)], position, rotation);
             }
         }
         if (!spawnContinuously) {
@@ -124,7 +124,7 @@ public class CarSpawner : MonoBehaviour {
 
     private void SpawnPowerup() {
         GameObject powerupToSpawn = PrefabPool.powerups[Random.Range(0, PrefabPool.powerups.Length)];
-        GameObject o = Instantiate(powerupToSpawn, transform.position, Quaternion.identity) as GameObject;
+        GameObject o = Instantiate(powerupToSpawn, transform.position, Quaternion.identity);
         o.transform.parent = ResetObjectPositions.instance.transform;
     }
 
