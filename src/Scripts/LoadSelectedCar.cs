@@ -17,7 +17,7 @@ public class LoadSelectedCar : MonoBehaviour {
 			if (car.name == ResetContainer.car && ResetContainer.hasReset) {
 				newCar = Instantiate(car);
 				newCar.transform.parent = transform.parent;
-				newCar.transform.localPosition = new Vector3(0,0,0);
+				newCar.transform.localPosition = Vector3.zero;
 				newCar.transform.localScale = new Vector3(1,1,-1);
 				carMesh = newCar.transform;
 			}
@@ -25,7 +25,7 @@ public class LoadSelectedCar : MonoBehaviour {
 		if(!newCar) {
 			newCar = Instantiate (defaultCar);
 			newCar.transform.parent = transform.parent;
-			newCar.transform.localPosition = new Vector3(0,0,0);
+			newCar.transform.localPosition = Vector3.zero;
 			newCar.transform.localScale = new Vector3(1,1,-1);
 			carMesh = newCar.transform;
 		}
