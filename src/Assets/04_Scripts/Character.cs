@@ -30,7 +30,7 @@ public class Character : MonoBehaviour
 	private bool jumping;
 
 	private Vector3 startPos;
-	private CarMovement targetPos;
+	private CarMovement targetCar;
 
 	[SerializeField]
 	private float jumpTimerSpeed;
@@ -147,7 +147,7 @@ public class Character : MonoBehaviour
 		transform.LookAt(car.transform);
 		startPos = transform.localPosition;
 
-		targetPos = car;
+		targetCar = car;
 	}
 
     public void AutoJump() {
@@ -213,7 +213,7 @@ public class Character : MonoBehaviour
             }
 			NewPauseManager.instance.DisablePause();
 			cameraFollower.SwitchTarget(transform);
-			if (targetPos == null)
+			if (targetCar == null)
 			{
                 jumping = false;
                 jumpTimer = 0f;
@@ -222,7 +222,7 @@ public class Character : MonoBehaviour
                 return;
 			}
 
-			transform.localPosition = Vector3.Lerp(startPos, targetPos.transform.localPosition, jumpTimer);
+			transform.localPosition = Vector3.Lerp(startPos, targetCar.transform.localPosition, jumpTimer);
 			jumpTimer += Time.deltaTime * jumpTimerSpeed;
 
 			RaycastHit hit;
@@ -511,8 +511,8 @@ public class Character : MonoBehaviour
 		var pos = currentCar.transform.position;
 		pos.x -= 2f;
 
-		var prefab = Instantiate(prefabContainer.prefabs[randomIndex], pos, Quaternion.identity);
-		prefab.transform.parent = ResetObjectPositions.instance.transform;
+		var ragdoll = Instantiate(prefabContainer.prefabs[randomIndex], pos, Quaternion.identity);
+		ragdoll.transform.parent = ResetObjectPositions.instance.transform;
 	}
 
 
