@@ -48,7 +48,7 @@ public static class Levels
 		{
 			if (level == 1)
 			{
-				UnityEngine.Object.FindObjectOfType<LoadSelectedCar>().LoadAAutomobile();
+				UnityEngine.Object.FindObjectOfType<LoadSelectedCar>().LoadCar();
 				Character.instance.Initialize();
 			}
 		};

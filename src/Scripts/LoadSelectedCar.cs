@@ -11,7 +11,7 @@ public class LoadSelectedCar : MonoBehaviour {
 	[HideInInspector]
 	public Transform carMesh;
 
-	public void LoadAAutomobile () {
+	public void LoadCar () {
 		GameObject newCar = null;
 		foreach (GameObject car in cars) {
 			if (car.name == ResetContainer.car && ResetContainer.hasReset) {
