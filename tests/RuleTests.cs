@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// The rules and branches that the jobs rest on.
+// The rules and branches that the gameplay rests on.
 public class RuleTests
 {
 	private static Road RoadPrefab(string name, int leftLanes, int rightLanes)

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job, through the example's levels as the player runs them.
-public class JobTests
+// One test for each thing the game does, through the example's levels as the player runs them.
+public class GameplayTests
 {
 	[Fact]
 	public void EndlessRoadKeepsChunksEndToEndThroughBiomes()
